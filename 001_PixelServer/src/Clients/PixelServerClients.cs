@@ -1,0 +1,5 @@
+namespace Pixel.Server.Clients
+{
+    public delegate void NORTALIADataEventHandler(
+        PixelServerNORTALIAClient c, NORTALIADataEventArgs e);
+}
