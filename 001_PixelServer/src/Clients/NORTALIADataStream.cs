@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using Pixel.Server.Clients.DogFight;
 using Pixel.Server.Utils;
 
 namespace Pixel.Server.Clients

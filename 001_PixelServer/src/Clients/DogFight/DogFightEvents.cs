@@ -1,7 +1,0 @@
-namespace Pixel.Server.Clients.DogFight
-{
-	public delegate void DogFightDataEventHandler(DogFightDataEventArgs e);
-
-	public delegate void DogFightLogEventHandler(object sender, DogFightLogEventArgs e);
-
-}
