@@ -42,6 +42,12 @@ namespace NORTALIA.Tests
 
             anim.Loop = true;
             Assert.Equal(1f, anim.GetValueAtTime(3.5f), 4);
+
+            // A curve of one key holds that key's value, as the device server builds it.
+            ValueAnimation lone = new ValueAnimation();
+            lone.Keys.Clear();
+            lone.Keys.Add(new ValueKey(1, 0));
+            Assert.Equal(1f, lone.GetValueAtTime(5f), 4);
         }
 
         [Fact]

@@ -123,13 +123,9 @@ namespace PxAnim
 
         private void UpadateKeys()
         {
-            if (Count < 2)
-            {
-                // A lone key has no segment; its remaining derived fields stay as they were.
-                if (Count > 0)
-                    this[0].pDuration = 0;
+            // A lone key is the last key too: the loop below gives it no segment.
+            if (Count == 0)
                 return;
-            }
             float firstKeyTime = this[0].pTime;
             float lastKeyTime = firstKeyTime;
 

@@ -149,9 +149,9 @@ namespace NORTALIA.Control
 
 				float stepNeed = wantedAngle - pCurAngle;
 				if (stepNeed >= pStepAngle) { // need step forward
-					// Shifting the angle by a half step before stepping makes this branch advance
-					// a whole step in one update.
-					if (!stepHalf) {
+					// In half-step mode, shifting the angle by a half step before stepping makes
+					// this branch advance a whole step in one update.
+					if (pHalfStep && !stepHalf) {
 						stepHalf = true;
 						pCurAngle += pHalfStepAngle;
 					}
@@ -161,12 +161,12 @@ namespace NORTALIA.Control
 					_StepForward(false);
 				}
 				else if (stepNeed <= -pStepAngle) {
-					if (stepHalf) {
+					if (stepHalf || !pHalfStep) {
 						_StepBackward(false);
 					}
 					else {
-						// Without half steps, two backward calls move one full step; only the
-						// second raises the change event.
+						// From a full position in half-step mode, two backward calls move one full
+						// step; only the second raises the change event.
 						_StepBackward(false, false);
 						_StepBackward(false);
 					}

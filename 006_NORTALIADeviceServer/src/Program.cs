@@ -30,10 +30,10 @@ namespace NORTALIA.DeviceServer
         {
             string str = DateTime.Now.ToString("dd.MM.yy hh:mm:ss > ") + msg;
 
-            FileStream wrFileStr = new FileStream(Program.exePath + "log.txt", FileMode.OpenOrCreate, FileAccess.Write, FileShare.Write);
+            FileStream wrFileStr = new FileStream(Program.exePath + "\\log.txt", FileMode.OpenOrCreate, FileAccess.Write, FileShare.Write);
             BinaryWriter wrFile = new BinaryWriter(wrFileStr);
             wrFileStr.Seek(0, SeekOrigin.End);
-            wrFile.Write(str.ToCharArray());
+            wrFile.Write((str + Environment.NewLine).ToCharArray());
             wrFile.Close();
             wrFileStr.Close();
             wrFileStr.Dispose();

@@ -21,6 +21,7 @@ namespace Pixel.Server.Clients
 
 		public override void Dispose()
 		{
+			base.Dispose();
 		}
 
 		protected internal override void OnDataReceived(byte[] data)

@@ -23,8 +23,8 @@ namespace PxAnim.Utils
         public static string PathGetFileName(string path)
         {
             string ret = path;
-            int bs = ret.LastIndexOf('\\');
-            // The test bs > 0 means a backslash at index 0 is not treated as a separator. The dot
+            int bs = ret.LastIndexOfAny(new char[] { '\\', '/' });
+            // The test bs > 0 means a separator at index 0 is not treated as one. The dot
             // is searched only after the directory is removed, so "C:\x\f.tar.gz" gives "f.tar".
             if (bs > 0) ret = ret.Substring(bs + 1);
 
@@ -39,8 +39,8 @@ namespace PxAnim.Utils
         public static string PathRemoveFileName(string path)
         {
             string ret = path;
-            int bs = ret.LastIndexOf('\\');
-            // Without a backslash past index 0, the path is returned unchanged.
+            int bs = ret.LastIndexOfAny(new char[] { '\\', '/' });
+            // Without a separator ('\' or '/') past index 0, the path is returned unchanged.
             if (bs > 0) ret = ret.Substring(0, bs);
             return ret;
         }
