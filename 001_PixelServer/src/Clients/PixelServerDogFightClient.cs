@@ -573,11 +573,7 @@ namespace Pixel.Server.Clients
 
         public void DataLoad()
         {
-            string exePath = Assembly.GetEntryAssembly().Location;
-            int iPos = exePath.LastIndexOf('\\');
-
-            exePath = exePath.Substring(0, iPos);
-            exePath += "\\DogFight_Data.xml";
+            string exePath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "DogFight_Data.xml");
             this.DataLoad(exePath);
         }
 
@@ -591,11 +587,7 @@ namespace Pixel.Server.Clients
 
         public void DataSave()
         {
-            string exePath = Assembly.GetEntryAssembly().Location;
-            int iPos = exePath.LastIndexOf('\\');
-
-            exePath = exePath.Substring(0, iPos);
-            exePath += "\\DogFight_Data.xml";
+            string exePath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "DogFight_Data.xml");
             this.DataSave(exePath);
         }
 
