@@ -56,7 +56,7 @@ namespace NORTALIA.Tests
 
             public Gamer(int port)
             {
-                Client = DogFightClient.Connect("127.0.0.1", port);
+                Client = DogFightClient.Connect("127.0.0.1", port, 10);
                 Client.DogFightDataReceived += e => got.Add(e);
                 ID = Convert.ToInt32(Expect("player_id"));
             }

@@ -386,10 +386,10 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
            if (fileName.Length > 0)
            {
                programDataSet.ReadXml(fileName, XmlReadMode.IgnoreSchema);
-               animationsEditControl.ValueAnimations.Clear();
                // Setting the device here raises the change events, which rebuild the animation
-               // list before the loop below refills it from the file.
+               // list; it is cleared after them, so the loop below refills it from the file alone.
                devLookUpEdit.EditValue = programDataSet.Info[0].DeviceID;
+               animationsEditControl.ValueAnimations.Clear();
 
                int i= 0;
                foreach (ProgramDataSet.AnimsRow animRow in programDataSet.Anims)
