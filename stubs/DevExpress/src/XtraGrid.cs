@@ -185,10 +185,14 @@ namespace DevExpress.XtraGrid.Views.Base
             grid.MultiSelect = false;
             grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             // Mono's DataGridView can add a grid row twice for one record (a view's AddNew, then the row's add to
-            // the table): the rows are built again whenever the two counts differ.
+            // the table): the rows are built again when the two counts differ, once the grid's own event is done.
             source.ListChanged += (s, e) =>
             {
-                if (e.ListChangedType == ListChangedType.ItemAdded && grid.Rows.Count != source.Count) source.ResetBindings(false);
+                if (e.ListChangedType != ListChangedType.ItemAdded || !grid.IsHandleCreated) return;
+                grid.BeginInvoke((MethodInvoker)(() =>
+                {
+                    if (grid.Rows.Count != source.Count) source.ResetBindings(false);
+                }));
             };
             source.PositionChanged += (s, e) =>
             {
@@ -259,9 +263,18 @@ namespace DevExpress.XtraGrid.Views.Base
             return rowHandle >= 0 && rowHandle < source.Count ? source[rowHandle] : null;
         }
 
+        /// <summary>
+        /// Adds an empty record to the table and focuses it.
+        /// </summary>
         public void AddNewRow()
         {
-            source.Position = source.IndexOf(source.AddNew());
+            DataTable table = ((DataView)source.DataSource).Table;
+            DataRow row = table.NewRow();
+            table.Rows.Add(row);
+            for (int i = 0; i < source.Count; i++)
+            {
+                if (((DataRowView)source[i]).Row == row) source.Position = i;
+            }
         }
 
         public void Focus()
