@@ -79,7 +79,6 @@ namespace DevExpress.XtraEditors
                 int i = values.IndexOf(editValue);
                 return i < 0 ? Properties.NullText : names[i];
             }
-            set { }
         }
 
         private bool ChangeValue(object value)
