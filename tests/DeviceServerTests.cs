@@ -49,15 +49,20 @@ namespace NORTALIA.Tests
             proc.BeginOutputReadLine();
             try
             {
-                TcpClient tcp = null;
-                WaitFor(() => { try { tcp = new TcpClient("127.0.0.1", 32478); return true; } catch (SocketException) { return false; } }, "server listens");
-                BlockingCollection<string> received = new BlockingCollection<string>();
-                PixelServerNORTALIAClient client = new PixelServerNORTALIAClient(new PixelServer(), tcp);
-                client.OnData += (c, e) => received.Add(e.Name + " " + e.Data);
-
+                BlockingCollection<string> received = null;
+                PixelServerNORTALIAClient client = null;
                 string cmd;
-                Assert.True(received.TryTake(out cmd, 10000), "reply");
-                Assert.Equal("get config", cmd);
+                Action connect = () =>
+                {
+                    TcpClient tcp = null;
+                    WaitFor(() => { try { tcp = new TcpClient("127.0.0.1", 32478); return true; } catch (SocketException) { return false; } }, "server listens");
+                    BlockingCollection<string> got = received = new BlockingCollection<string>();
+                    client = new PixelServerNORTALIAClient(new PixelServer(), tcp);
+                    client.OnData += (c, e) => got.Add(e.Name + " " + e.Data);
+                    Assert.True(received.TryTake(out cmd, 10000), "reply");
+                    Assert.Equal("get config", cmd);
+                };
+                connect();
 
                 DevicesDataSet devs = new DevicesDataSet();
                 DevicesDataSet.DevicesRow dev = devs.Devices.AddDevicesRow("Arm", "127.0.0.1");
@@ -83,6 +88,16 @@ namespace NORTALIA.Tests
                 WaitFor(() => File.ReadAllText(Path.Combine(Dir, "log.txt")).Contains("Run Program..."), "program runs");
                 // The curve holds 1, the top of 0..90: the screen shows Elbow stepping up from 0.
                 Thread.Sleep(500);
+
+                // The programmer reconnects while the program runs: its config rebuilds the steppers, the run goes on.
+                for (int i = 0; i < 8; i++)
+                {
+                    client.Dispose();
+                    connect();
+                    client.SendCommand("config", Xml(devs));
+                    Assert.True(received.TryTake(out cmd, 10000), "reply");
+                    Assert.Equal("state running", cmd);
+                }
 
                 proc.StandardInput.Write((char)27);
                 proc.StandardInput.Flush();

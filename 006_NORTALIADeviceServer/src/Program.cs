@@ -23,6 +23,7 @@ namespace NORTALIA.DeviceServer
 
         private static double runStartTime = 0;
         private static bool progRunning = false;
+        private static readonly object deviceLock = new object();
 
 
         internal static string exePath = "";
@@ -200,6 +201,7 @@ namespace NORTALIA.DeviceServer
                 long ticks = DateTime.Now.Ticks;
                 double time = ticks * 1e-7;
 
+                lock (deviceLock)
                 if (device != null)
                 {
                     if (progRunning)
@@ -238,12 +240,15 @@ namespace NORTALIA.DeviceServer
         }
         private static void pxServCompo_ClientDisconnected(PixelServerClientEventArgs e)
         {
-            Log("Client Disconnected: " + e.Client.ClientIP.ToString());
-            PixelServerNORTALIAClient pxNORTALIAClient = (PixelServerNORTALIAClient)e.Client;
-            pxNORTALIAClient.OnData -= new NORTALIADataEventHandler(OnNORTALIAData);
-            if (!progRunning)
-                device = null;
-            UpdateConsole();
+            lock (deviceLock)
+            {
+                Log("Client Disconnected: " + e.Client.ClientIP.ToString());
+                PixelServerNORTALIAClient pxNORTALIAClient = (PixelServerNORTALIAClient)e.Client;
+                pxNORTALIAClient.OnData -= new NORTALIADataEventHandler(OnNORTALIAData);
+                if (!progRunning)
+                    device = null;
+                UpdateConsole();
+            }
         }
         private static void UpdateDevice(Device dev, DevicesDataSet devsDataSet)
         {
@@ -375,6 +380,7 @@ namespace NORTALIA.DeviceServer
         }
         private static void OnNORTALIAData(PixelServerNORTALIAClient c, NORTALIADataEventArgs e)
         {
+            lock (deviceLock)
             switch (e.Name)
             {
                 case "config":
