@@ -148,6 +148,10 @@ namespace NORTALIA.Tests
             ann.Expect("join_game");
             bob.Join(gameID, "Bob");
             Assert.Contains("is_master=\"0\"", bob.Expect("join_game"));
+            ann.Client.Command("get_game_players", gameID.ToString());
+            Player[] players = Array.ConvertAll((object[])ann.Next(e => e.pDataType == typeof(Player)).pDataObj, o => (Player)o);
+            Assert.Equal(new[] { ann.ID, bob.ID }, Array.ConvertAll(players, pl => pl.ID));
+            Assert.Equal(new[] { "Ann", "Bob" }, Array.ConvertAll(players, pl => pl.Name));
 
             ann.Client.Command("level_loaded", "<level respcnt=\"3\" />");
             Assert.Equal("1", ann.Expect("start_level"));
@@ -155,9 +159,17 @@ namespace NORTALIA.Tests
             Assert.Contains("<Name>Bob</Name>", ann.Expect("set_level_info"));
             Assert.Contains("<Name>Ann</Name>", bob.Expect("level_adde"));
 
+            // Two movables in one message, then a player state: Bob gets the movables once, then the state.
+            byte[] movs = new byte[4 + 2 * 56];
+            movs[0] = 2; movs[4] = 1; movs[4 + 56] = 2;
+            ann.Client.Command("movs_states", Conv.ByteArrayToString(movs));
             PlayerStateReq state = new PlayerStateReq(new Vector3(1, 2, 3), new Quaternion(0, 0, 0, 1), new Vector3(4, 5, 6), new Vector3(7, 8, 9), 0.5f);
             ann.Client.Command("pl_st", Conv.ByteArrayToString(state.GetData()));
-            Assert.Equal(state.GetData(BitConverter.GetBytes(ann.ID)), Conv.StringToByteArray(bob.Expect("en_st")));
+            Func<DogFightDataStream.Data_Command> command = () => (DogFightDataStream.Data_Command)bob.Next(e => e.pDataObj is DogFightDataStream.Data_Command).pDataObj;
+            Assert.Equal(movs, Conv.StringToByteArray(command().Args));
+            DogFightDataStream.Data_Command next = command();
+            Assert.Equal("en_st", next.Name);
+            Assert.Equal(state.GetData(BitConverter.GetBytes(ann.ID)), Conv.StringToByteArray(next.Args));
 
             bob.Client.Command("player_killed", ann.ID.ToString());
             Assert.Equal(bob.ID.ToString(), ann.Expect("player_deactivate"));
@@ -167,7 +179,19 @@ namespace NORTALIA.Tests
             Assert.Equal("1", bob.Expect("player_setm"));
             Assert.Contains("<Name>Ann</Name>", bob.Expect("level_reme"));
             ann.Client.Dispose();
+
             bob.Client.Dispose();
+
+            // Games that leave and quit at once: the send completes on a closed socket. Throwing there ends a game's
+            // process; this test host swallows exceptions on other threads, so the send is seen to finish instead.
+            for (int i = 0; i < 5; i++)
+            {
+                Gamer quitter = new Gamer(32613);
+                quitter.Client.Command("leave_game", "");
+                quitter.Client.Close();
+                for (int wait = 0; wait < 50 && quitter.Client.SendingData; wait++) Thread.Sleep(100);
+                Assert.False(quitter.Client.SendingData, "the send after Close finishes");
+            }
             server.Stop();
         }
 

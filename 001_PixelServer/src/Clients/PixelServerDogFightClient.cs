@@ -112,16 +112,15 @@ namespace Pixel.Server.Clients
                                 clientMovable.vel = vel1;
                                 clientMovable.angvel = angvel1;
                             }
+                        }
 
-                            //Sending movable state to all players within a same game:
-                            foreach (Player p in player.game.Players)
+                        //Sending movable state to all players within a same game:
+                        foreach (Player p in player.game.Players)
+                        {
+                            if (p.ID != player.ID)
                             {
-                                if (p.ID != player.ID)
-                                {
-                                    p.client.Send(dataStr.GetCommand("movs_data", dataCmd.Args));
-                                }
+                                p.client.Send(dataStr.GetCommand("movs_data", dataCmd.Args));
                             }
-    
                         }
                     } break;
 

@@ -150,7 +150,13 @@ namespace Pixel.Server.Clients.DogFight
 		{
 			TcpClient tc = (TcpClient)iar.AsyncState;
 
-			int count = tc.Client.EndSend(iar);
+			try
+			{
+				int count = tc.Client.EndSend(iar);
+			}
+			catch (Exception)
+			{
+			}
 			this.pSendingData = false;
 		}
 

@@ -103,6 +103,11 @@ namespace Pixel.Server.Clients.DogFight
                         object[] objs = Utils.XmlData.ListFromXml(typeof(Clients.DogFight.Data.Game), xmlParams[1]);
                         dataHandler.Invoke(new DogFightDataEventArgs(fragType, null, objs, typeof(Clients.DogFight.Data.Game)));
                     }
+                    else if (dataName == "GamePlayers")
+                    {
+                        object[] objs = Utils.XmlData.ListFromXml(typeof(Clients.DogFight.Data.Player), xmlParams[1]);
+                        dataHandler.Invoke(new DogFightDataEventArgs(fragType, null, objs, typeof(Clients.DogFight.Data.Player)));
+                    }
                 }
                 break;
                 default:
