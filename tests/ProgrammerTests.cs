@@ -145,6 +145,17 @@ namespace NORTALIA.Tests
             saved = new DevicesDataSet();
             saved.ReadXml(DevicesFile, XmlReadMode.IgnoreSchema);
             Assert.Single(saved.Steppers.Rows);
+
+            // A new device deleted while its name editor is open: the grid goes on editing the others.
+            Click(devs, "devToolsStandaloneBarDockControl", "New");
+            grid = Grid(devs, "devsGridControl");
+            Assert.NotNull(grid.EditingControl);
+            AnswerYes();
+            Click(devs, "devToolsStandaloneBarDockControl", "Delete");
+            Type(grid, 0, 0, "Crane");
+            saved = new DevicesDataSet();
+            saved.ReadXml(DevicesFile, XmlReadMode.IgnoreSchema);
+            Assert.Equal(new[] { "Crane" }, Array.ConvertAll(saved.Devices.Select(), r => r["Name"]));
             main.Close();
         }
 

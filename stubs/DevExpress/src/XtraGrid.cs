@@ -292,6 +292,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void DeleteSelectedRows()
         {
+            grid.EndEdit();
             if (FocusedRowHandle >= 0) source.RemoveCurrent();
         }
     }
