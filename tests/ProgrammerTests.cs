@@ -152,6 +152,9 @@ namespace NORTALIA.Tests
             Assert.NotNull(grid.EditingControl);
             AnswerYes();
             Click(devs, "devToolsStandaloneBarDockControl", "Delete");
+            // The new device was the last row: the steppers pane follows the focus back to Arm.
+            Pump(() => steppers.Rows.Count == 1);
+            Assert.Single(steppers.Rows);
             Type(grid, 0, 0, "Crane");
             saved = new DevicesDataSet();
             saved.ReadXml(DevicesFile, XmlReadMode.IgnoreSchema);

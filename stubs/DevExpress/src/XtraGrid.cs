@@ -194,14 +194,7 @@ namespace DevExpress.XtraGrid.Views.Base
                     if (grid.Rows.Count != source.Count) source.ResetBindings(false);
                 }));
             };
-            source.PositionChanged += (s, e) =>
-            {
-                int row = FocusedRowHandle;
-                if (row == focused) return;
-                int prev = focused;
-                focused = row;
-                if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(prev, row));
-            };
+            source.PositionChanged += (s, e) => RaiseFocusedRowChanged();
             grid.CellEndEdit += (s, e) =>
             {
                 source.EndEdit();
@@ -294,6 +287,17 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             grid.EndEdit();
             if (FocusedRowHandle >= 0) source.RemoveCurrent();
+            // Mono's BindingSource raises no PositionChanged when the last record goes and the position steps back.
+            RaiseFocusedRowChanged();
+        }
+
+        private void RaiseFocusedRowChanged()
+        {
+            int row = FocusedRowHandle;
+            if (row == focused) return;
+            int prev = focused;
+            focused = row;
+            if (FocusedRowChanged != null) FocusedRowChanged(this, new FocusedRowChangedEventArgs(prev, row));
         }
     }
 }
