@@ -56,7 +56,12 @@ namespace NORTALIA.Tests
 
             public Gamer(int port)
             {
-                Client = DogFightClient.Connect("127.0.0.1", port, 10);
+                // The server binds its port on its own thread, just after it says it runs.
+                for (int i = 0; Client == null; i++)
+                {
+                    try { Client = DogFightClient.Connect("127.0.0.1", port, 10); }
+                    catch (SocketException) { if (i == 50) throw; Thread.Sleep(100); }
+                }
                 Client.DogFightDataReceived += e => got.Add(e);
                 ID = Convert.ToInt32(Expect("player_id"));
             }
