@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using Pixel.Server.Clients.DogFight;
 using Pixel.Server.Clients.DogFight.Data;
 using Pixel.Server.Clients.DogFight.Data.Requests;
@@ -13,14 +15,31 @@ namespace NORTALIA.Tests
         [Fact]
         public void XmlDataObjectsAndListsRoundTrip()
         {
-            Game game = new Game { ID = 7, Name = "Alpha", LevelName = "Hangar", GameType = "dm", MaxPlayers = 4 };
+            Game game = new Game { ID = 7, Name = "Alpha", LevelName = "Hangar & <Tower>", GameType = "dm", MaxPlayers = 4 };
             Game back = (Game)XmlData.ObjectFromXml(XmlData.GetObjectXml(game, 0), typeof(Game));
-            Assert.Equal(new object[] { 7, "Alpha", "Hangar", "dm", 4 }, new object[] { back.ID, back.Name, back.LevelName, back.GameType, back.MaxPlayers });
+            Assert.Equal(new object[] { 7, "Alpha", "Hangar & <Tower>", "dm", 4 }, new object[] { back.ID, back.Name, back.LevelName, back.GameType, back.MaxPlayers });
 
             string list = "<games>" + XmlData.GetListXml(new object[] { game, new Game { ID = 8, Name = "Beta" } }, 1) + "</games>";
             object[] games = XmlData.ListFromXml(typeof(Game), list);
             Assert.Equal(new[] { "Alpha", "Beta" }, Array.ConvertAll(games, g => ((Game)g).Name));
             Assert.Equal(8, ((Game)games[1]).ID);
+
+            // Floats in the state XML read back in a '.' and a ',' culture, 1000 and more too.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                foreach (string name in new[] { "", "de-DE" })
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+                    PlayerStateReq state = new PlayerStateReq(new Vector3(1234.5f, -2, 0.25f), new Quaternion(0, 0, 0, 1), new Vector3(), new Vector3(), 1500.25f);
+                    PlayerStateReq read = PlayerStateReq.FromXml(state.GetXml());
+                    Assert.Equal(new[] { 1234.5f, -2, 0.25f, 1, 1500.25f }, new[] { read.Position.x, read.Position.y, read.Position.z, read.Rotation.w, read.UpdateTime });
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -5,6 +5,8 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
 using Pixel.Server;
 using Pixel.Server.Clients.DogFight;
 using Pixel.Server.Clients.DogFight.Data;
@@ -120,7 +122,11 @@ namespace NORTALIA.Tests
             Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(games, g => g.ID));
             Assert.Equal(4, games[1].MaxPlayers);
 
-            ann.Join(2, "Ann");
+            // Stats of no game (Ann is in none yet) get no answer, and the server goes on.
+            ann.Client.Command("get_game_stats", "");
+            Assert.Equal(2, ann.Games().Length);
+
+            ann.Join(2, "Ann \"A\" <B>");
             string reply = ann.Expect("join_game");
             Assert.Contains("is_master=\"1\"", reply);
             Assert.Contains("<desobjs></desobjs>", reply);
@@ -128,7 +134,10 @@ namespace NORTALIA.Tests
             ann.Client.Command("get_game_stats", "");
             string stats = ann.Expect("game_stats");
             Assert.Contains("<name>Beta</name>", stats);
-            Assert.Contains("name=\"Ann\" kills=\"0\"", stats);
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(stats);
+            Assert.Equal("Ann \"A\" <B>", doc.SelectSingleNode("//player").Attributes["name"].Value);
+            Assert.Equal("0", doc.SelectSingleNode("//player").Attributes["kills"].Value);
             Assert.True(server.Logged("Create Game: ID:2"));
             ann.Client.Dispose();
             server.Stop();
@@ -185,7 +194,13 @@ namespace NORTALIA.Tests
             Assert.Contains("<Name>Ann</Name>", bob.Expect("level_reme"));
             ann.Client.Dispose();
 
+            // The master quits without leaving: the next player of the game becomes master.
+            Gamer cid = new Gamer(32613);
+            cid.Join(gameID, "Cid");
+            Assert.Contains("is_master=\"0\"", cid.Expect("join_game"));
             bob.Client.Dispose();
+            Assert.Equal("1", cid.Expect("player_setm"));
+            cid.Client.Dispose();
 
             // Games that leave and quit at once: the send completes on a closed socket. Throwing there ends a game's
             // process; this test host swallows exceptions on other threads, so the send is seen to finish instead.
@@ -217,11 +232,15 @@ namespace NORTALIA.Tests
             {
                 try { raw = new TcpClient("127.0.0.1", 32621); } catch (SocketException) { Thread.Sleep(100); }
             }
-            raw.GetStream().Write(Encoding.ASCII.GetBytes("hello"), 0, 5);
             byte[] buf = new byte[64];
             raw.ReceiveTimeout = 5000;
-            int n = raw.GetStream().Read(buf, 0, buf.Length);
-            Assert.Equal("echo:hello", Encoding.ASCII.GetString(buf, 0, n));
+            // The same bytes twice reach DataReceived twice.
+            for (int i = 0; i < 2; i++)
+            {
+                raw.GetStream().Write(Encoding.ASCII.GetBytes("hello"), 0, 5);
+                int n = raw.GetStream().Read(buf, 0, buf.Length);
+                Assert.Equal("echo:hello", Encoding.ASCII.GetString(buf, 0, n));
+            }
             raw.Close();
             for (int i = 0; i < 50 && !seen.Contains("disconnected"); i++) Thread.Sleep(100);
             Assert.Equal(new[] { "connected", "disconnected" }, seen);
@@ -230,7 +249,46 @@ namespace NORTALIA.Tests
             Assert.Empty(server.Clients);
             TcpListener again = new TcpListener(System.Net.IPAddress.Any, 32621);
             again.Start();
+
+            // The port is taken now: the server logs why and stops, and the process goes on.
+            List<string> log = new List<string>();
+            server.OnLogMessage += (s, e) => { lock (log) log.Add(e.Message); };
+            server.Start();
+            for (int i = 0; i < 50 && server.State != PixelServerComponent.PixelServerState.Stopped; i++) Thread.Sleep(100);
+            Assert.Equal(PixelServerComponent.PixelServerState.Stopped, server.State);
+            Assert.Single(log);
             again.Stop();
+        }
+
+        [Fact]
+        public void StopOnTheWindowThreadWhileAClientConnectsReturns()
+        {
+            // A window thread of its own, which is not pumping when the server reports a client.
+            bool stopped = false, connected = false;
+            Thread ui = new Thread(() =>
+            {
+                Form form = new Form();
+                form.CreateControl();
+                IntPtr handle = form.Handle;
+                PixelServerComponent server = new PixelServerComponent();
+                server.Port = 32622;
+                server.MainThreadParent = form;
+                server.ClientConnected += e => connected = true;
+                server.Start();
+                TcpClient raw = null;
+                for (int i = 0; i < 50 && raw == null; i++)
+                {
+                    try { raw = new TcpClient("127.0.0.1", 32622); } catch (SocketException) { Thread.Sleep(100); }
+                }
+                Thread.Sleep(1000);
+                server.Stop();
+                stopped = true;
+                raw.Close();
+            });
+            ui.IsBackground = true;
+            ui.Start();
+            Assert.True(ui.Join(20000), "Stop returns");
+            Assert.True(stopped && connected);
         }
     }
 }

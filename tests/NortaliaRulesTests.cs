@@ -26,6 +26,10 @@ namespace NORTALIA.Tests
             both.AddRange(empty);
             stream.Append(both.ToArray());
             Assert.Equal(new[] { "sang|1.500;2.000", "get|config", "stop_program|" }, cmds);
+
+            // Two split markers: the args are the piece after the first, not a copy from the start.
+            stream.Append(stream.GetCommand("set", "a\u001b\u0003b"));
+            Assert.Equal("set|a", cmds[3]);
         }
 
         double clock = 0;

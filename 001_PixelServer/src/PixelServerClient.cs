@@ -49,7 +49,7 @@ namespace Pixel.Server
         public virtual void Dispose()
         {
             //Removes client from server's list.
-            if (server.clients.Contains(this)) server.clients.Remove(this);
+            lock (server.clients) if (server.clients.Contains(this)) server.clients.Remove(this);
 
             //Destroys resources.
             if (tcpCl != null)
@@ -78,11 +78,8 @@ namespace Pixel.Server
                     EndPoint remoteEP = tcpCl.Client.RemoteEndPoint;
                     int rc = tcpCl.Client.ReceiveFrom(data, 0, data.Length, SocketFlags.None, ref remoteEP);
 
-                    if (!Pixel.Server.Utils.Misc.CompareByteArrays(prevData, data))
-                    {
-                        prevData = data;
-                        OnDataReceived(data);
-                    }
+                    prevData = data;
+                    OnDataReceived(data);
                 }
 
                 Thread.Sleep(1);

@@ -129,40 +129,46 @@ namespace Pixel.Server {
 		private void ServerThreadProc() {
 			this.serverThreadActive = true;
 
-			// The port is read only when the thread starts, so changing Port while listening takes
-			// effect on the next Start.
-			this.tcpListener = new TcpListener(this.pPort);
-			this.tcpListener.Start();
+			try {
+				// The port is read only when the thread starts, so changing Port while listening takes
+				// effect on the next Start.
+				this.tcpListener = new TcpListener(this.pPort);
+				this.tcpListener.Start();
 
-			// Polls Pending every 250 ms instead of blocking in AcceptTcpClient, so clearing
-			// serverActive ends the loop within about a quarter second without closing the
-			// listener from another thread.
-			while (this.serverActive) {
-				if (this.tcpListener.Pending()) {
-					TcpClient client = this.tcpListener.AcceptTcpClient();
+				// Polls Pending every 250 ms instead of blocking in AcceptTcpClient, so clearing
+				// serverActive ends the loop within about a quarter second without closing the
+				// listener from another thread.
+				while (this.serverActive) {
+					if (this.tcpListener.Pending()) {
+						TcpClient client = this.tcpListener.AcceptTcpClient();
 
-					PixelServerClient clientThread;
-					switch (this.pClientType) {
-						default:
-							// Default, and any value not listed, creates the base
-							// PixelServerClient.
-							clientThread = new PixelServerClient(this.pxServer, client);
-							break;
+						PixelServerClient clientThread;
+						switch (this.pClientType) {
+							default:
+								// Default, and any value not listed, creates the base
+								// PixelServerClient.
+								clientThread = new PixelServerClient(this.pxServer, client);
+								break;
 
-						case PixelServerClientType.DogFight:
-							clientThread = new Pixel.Server.Clients.PixelServerDogFightClient(this.pxServer, client);
-							break;
+							case PixelServerClientType.DogFight:
+								clientThread = new Pixel.Server.Clients.PixelServerDogFightClient(this.pxServer, client);
+								break;
 
-						case PixelServerClientType.NORTALIA:
-							clientThread = new Pixel.Server.Clients.PixelServerNORTALIAClient(this.pxServer, client);
-							break;
+							case PixelServerClientType.NORTALIA:
+								clientThread = new Pixel.Server.Clients.PixelServerNORTALIAClient(this.pxServer, client);
+								break;
+						}
+						lock (this.pxServer.clients) this.pxServer.clients.Add(clientThread);
+
+						this.RaiseClientConnected(clientThread);
 					}
-					this.pxServer.clients.Add(clientThread);
 
-					this.RaiseClientConnected(clientThread);
+					Thread.Sleep(250);
 				}
-
-				Thread.Sleep(250);
+			} catch (Exception e) {
+				// A port in use, or an accept or a client that fails, ends the server: the message
+				// is logged, and the lines below stop the listener and set State to Stopped.
+				this.Log(e.Message);
 			}
 
 			// Also reached when Stop clears serverActive, so State is Stopped again even if it was
@@ -206,14 +212,14 @@ namespace Pixel.Server {
 				this.Stop();
 			}
 
+			// State becomes Listening before the thread has bound the port; a bind failure happens
+			// on the background thread, which logs it and sets State back to Stopped.
+			this.pState = PixelServerState.Listening;
+
 			this.serverActive = true;
 			this.serverThread = new Thread(new ThreadStart(this.ServerThreadProc));
 			this.serverThread.IsBackground = true;
 			this.serverThread.Start();
-
-			// State becomes Listening before the thread has bound the port; a bind failure happens
-			// on the background thread and is not reported here.
-			this.pState = PixelServerState.Listening;
 
 			RaiseServerStateChanged();
 		}
@@ -231,8 +237,10 @@ namespace Pixel.Server {
 			if (this.serverThread != null) {
 				// Waits for ServerThreadProc to leave its loop and stop the listener, so the port
 				// is released before Stop returns. The loop only ends once serverActive is false,
-				// which SetServerState set just above.
+				// which SetServerState set just above. On the UI thread, messages are handled while
+				// waiting, so an Invoke from the server thread (ClientConnected) can finish.
 				while (this.serverThreadActive) {
+					if (this.pMainThreadParent != null && !this.pMainThreadParent.InvokeRequired) Application.DoEvents();
 					Thread.Sleep(50);
 				}
 

@@ -63,8 +63,9 @@ namespace Pixel.Server.Clients
 				byte[] tmpArr = new byte[i - StartIndex];
 				Array.Copy(fragData, StartIndex, tmpArr, 0, tmpArr.Length);
 				retList.Add(Conv.ByteArrayToString(tmpArr));
-				// The next search starts relative to StartIndex + i, not just i.
-				i = FindFragmentIndex(fragData, FragmentSplit, StartIndex + i + FragmentSplit.Length);
+				// The next piece, and the next search, start just after this split.
+				StartIndex = i + FragmentSplit.Length;
+				i = FindFragmentIndex(fragData, FragmentSplit, StartIndex);
 			}
 
 			if (lastEndInd > 0)

@@ -210,7 +210,7 @@ namespace Pixel.Server.Clients
 
                         Game cg = player.game;
                         if (dataCmd.Args.Length > 0) cg = dataSet.FindGameByID(Convert.ToInt32(dataCmd.Args));
-
+                        if (cg == null) break;
 
                         string data = GetGameStatxXML(cg);
                         Send(dataStr.GetCommand("game_stats", data));
@@ -474,10 +474,10 @@ namespace Pixel.Server.Clients
             string jr = "";
             jr += "<game_stats id=\"" + cg.ID.ToString() + "\">";
 
-            jr += "<name>" + cg.Name + "</name>";
-            jr += "<level>" + cg.LevelName + "</level>";
-            jr += "<type>" + cg.GameType + "</type>";
-            jr += "<st>" + cg.startTime.ToString("yyyyMMdd_hhmmss") + "</st>";
+            jr += "<name>" + System.Security.SecurityElement.Escape(cg.Name) + "</name>";
+            jr += "<level>" + System.Security.SecurityElement.Escape(cg.LevelName) + "</level>";
+            jr += "<type>" + System.Security.SecurityElement.Escape(cg.GameType) + "</type>";
+            jr += "<st>" + cg.startTime.ToString("yyyyMMdd_HHmmss") + "</st>";
 
             int mid = -1;
             if (cg.MasterPlayer != null) mid = cg.MasterPlayer.ID;
@@ -486,7 +486,7 @@ namespace Pixel.Server.Clients
             jr += "<players c=\"" + cg.Players.Count.ToString() + "\">";
             foreach (Player p in cg.Players)
             {
-                jr += "<player id=\"" + p.ID.ToString() + "\" name=\"" + p.Name + "\" kills=\"" + p.Kills.ToString() + "\" />";
+                jr += "<player id=\"" + p.ID.ToString() + "\" name=\"" + System.Security.SecurityElement.Escape(p.Name) + "\" kills=\"" + p.Kills.ToString() + "\" />";
             }
             jr += "</players>";
 
@@ -506,7 +506,8 @@ namespace Pixel.Server.Clients
             : base(pixelServer, tcpClient)
         {
             dataHandler = new DogFightDataEventHandler(OnDogFightData);
-            dataStr = new DogFightDataStream(dataHandler);
+            // The receive thread may already have made the stream for bytes that came first.
+            System.Threading.Interlocked.CompareExchange(ref dataStr, new DogFightDataStream(dataHandler), null);
 
             //If this is FIRST CLIENT, all data must be loaded!
             if (dataSet == null)
@@ -532,11 +533,20 @@ namespace Pixel.Server.Clients
             if(player != null)
             if (player.game != null)
             {
+                // As on leave_game, the master's part goes to the next player of the game.
+                bool ma = player.game.MasterPlayer == this.player;
+                if (ma) player.game.MasterPlayer = null;
                 foreach (Player p in player.game.Players)
                 {
                     if (p.ID != player.ID)
                     {
                         string pls = XmlData.GetObjectXml(player, 0);
+                        if (ma)
+                        {
+                            p.client.Send(dataStr.GetCommand("player_setm", "1"));
+                            ma = false;
+                            player.game.MasterPlayer = p;
+                        }
                         p.client.Send(dataStr.GetCommand("level_reme", pls));
                     }
                 }
@@ -607,6 +617,7 @@ namespace Pixel.Server.Clients
 
         protected internal override void OnDataReceived(byte[] data)
         {
+            System.Threading.Interlocked.CompareExchange(ref dataStr, new DogFightDataStream(new DogFightDataEventHandler(OnDogFightData)), null);
             dataStr.Append(data);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Sockets;
 
 
@@ -15,7 +16,9 @@ namespace Pixel.Server.Clients
 
 		public PixelServerNORTALIAClient(PixelServer pixelServer, TcpClient tcpClient) : base(pixelServer, tcpClient)
 		{
-			dataStream = new NORTALIADataStream(this, OnNORTALIAData);
+			// The base constructor has already started the receive thread, which may have made the
+			// stream for bytes that came first; only one stream is kept.
+			System.Threading.Interlocked.CompareExchange(ref dataStream, new NORTALIADataStream(this, OnNORTALIAData), null);
 		}
 
 
@@ -26,6 +29,7 @@ namespace Pixel.Server.Clients
 
 		protected internal override void OnDataReceived(byte[] data)
 		{
+			System.Threading.Interlocked.CompareExchange(ref dataStream, new NORTALIADataStream(this, OnNORTALIAData), null);
 			dataStream.Append(data);
 			base.OnDataReceived(data);
 		}
@@ -56,15 +60,15 @@ namespace Pixel.Server.Clients
 		}
 
 		/// <summary>
-		/// Angles are sent as "n3" text joined by ';'. Example: {1.5, 2} gives "1.500;2.000". The
-		/// current culture sets the decimal and group separators.
+		/// Angles are sent as "F3" text joined by ';'. Example: {1.5, 2} gives "1.500;2.000", with
+		/// '.' as the decimal separator and no group separators, whatever the current culture.
 		/// </summary>
 		public void SendStepperAngles(float[] angles)
 		{
 			string valStr = "";
 			foreach (float val in angles)
 			{
-				valStr += val.ToString("n3") + ";";
+				valStr += val.ToString("F3", CultureInfo.InvariantCulture) + ";";
 			}
 			valStr = valStr.TrimEnd(new char[] {';'});
 
@@ -73,9 +77,9 @@ namespace Pixel.Server.Clients
 
 		public void SendPositionChange(float pos)
 		{
-			// Uses the default float ToString, which is culture-dependent and not fixed to three
+			// Uses the float ToString of the invariant culture ('.' decimals), not fixed to three
 			// decimals as in the angles.
-			Send(dataStream.GetCommand("spos", pos.ToString()));
+			Send(dataStream.GetCommand("spos", pos.ToString(CultureInfo.InvariantCulture)));
 		}
 
 	}

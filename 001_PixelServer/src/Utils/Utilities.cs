@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
@@ -63,9 +64,9 @@ namespace Pixel.Server.Utils
 				valStr = val.ToString();
 			}
 
-			// Values are written with no XML escaping, so '<' or '&' in a string produces invalid
-			// XML. Floats use ToString in the current culture.
-			retStr = indStr + "<" + memberName + ">" + valStr + "</" + memberName + ">" + nlStr;
+			// Values are XML-escaped, so '<' or '&' in a string reads back as it was. Floats use
+			// ToString in the current culture.
+			retStr = indStr + "<" + memberName + ">" + System.Security.SecurityElement.Escape(valStr) + "</" + memberName + ">" + nlStr;
 
 			return retStr;
 		}
@@ -252,8 +253,8 @@ namespace Pixel.Server.Utils
 	{
 
 		/// <summary>
-		/// StringToSigle turns '.' into ',' before Convert.ToSingle, so parsing only works as
-		/// intended in a culture whose decimal separator is ','.
+		/// StringToSigle reads both ',' and '.' as the decimal separator, whatever the current
+		/// culture; SingleToStr writes ','.
 		/// </summary>
 		public static char dec = ',';
 		public static char deci = '.';
@@ -299,16 +300,16 @@ namespace Pixel.Server.Utils
 
 		public static float StringToSigle(string valStr)
 		{
-			var valStrCR = valStr.Replace(deci, dec);
-			var retVAl = Convert.ToSingle(valStrCR);
+			var valStrCR = valStr.Replace(dec, deci);
+			var retVAl = Convert.ToSingle(valStrCR, CultureInfo.InvariantCulture);
 			return retVAl;
 		}
 
 		public static string SingleToStr(float val)
 		{
-			// "n4" adds group separators, and these stay in, so for example 1234.5 becomes
-			// "1,234,5000" in invariant-style cultures, which cannot be parsed back.
-			string retVal = val.ToString("n4").Replace('.', ',').Replace(" ", "");
+			// "F4" has no group separators, so for example 1234.5 becomes "1234,5000", which
+			// StringToSigle parses back.
+			string retVal = val.ToString("F4", CultureInfo.InvariantCulture).Replace('.', ',').Replace(" ", "");
 
 			return retVal;
 		}

@@ -92,7 +92,8 @@ namespace Pixel.Server.Clients.DogFight
 			else
 			{
 				// Disconnected is raised before Dispose, so handlers still see an open TcpClient
-				// object. It is raised again on every later Update, because isInit stays true.
+				// object. It is raised once: isInit is cleared, so later Updates do nothing.
+				isInit = false;
 				RaiseDisconnected();
 				Dispose();
 			}
@@ -107,7 +108,7 @@ namespace Pixel.Server.Clients.DogFight
 		/// <summary>
 		/// Waits at most waitSeconds for the connect; on timeout the socket is closed and a
 		/// TimeoutException is thrown. The client is built only after EndConnect succeeds, and
-		/// EndConnect rethrows any connect failure.
+		/// EndConnect rethrows any connect failure, after the socket is closed.
 		/// </summary>
 		public static DogFightClient Connect(string host, int port, int waitSeconds)
 		{
@@ -126,9 +127,10 @@ namespace Pixel.Server.Clients.DogFight
 
 				tcpCl.EndConnect(result);
 			}
-			finally
+			catch (SocketException)
 			{
-
+				tcpCl.Close();
+				throw;
 			}
 			DogFightClient my_pix_cl = new DogFightClient(tcpCl);
 			return my_pix_cl;

@@ -46,7 +46,8 @@ namespace Pixel.Server.Clients.DogFight
                 byte[] d = new byte[si - p];
                 Array.Copy(fragData, p, d, 0, d.Length);
                 r.Add(Conv.ByteArrayToString(d));
-                si = FindFragmentIndex(fragData, FragmentSplit, p + si + FragmentSplit.Length);
+                p = si + FragmentSplit.Length;
+                si = FindFragmentIndex(fragData, FragmentSplit, p);
             }
             if (last > 0)
             {

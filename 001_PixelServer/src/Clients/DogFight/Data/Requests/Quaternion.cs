@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Pixel.Server.Clients.DogFight.Data.Requests
 {
@@ -16,8 +17,8 @@ namespace Pixel.Server.Clients.DogFight.Data.Requests
 
         public string ToString()
         {
-            return " x=\"" + x.ToString("n3") + "\" y=\"" + y.ToString("n3") +
-                      "\" z=\"" + z.ToString("n3") + "\" w=\"" + w.ToString("n3") + "\" />";
+            return " x=\"" + x.ToString("F3", CultureInfo.InvariantCulture) + "\" y=\"" + y.ToString("F3", CultureInfo.InvariantCulture) +
+                      "\" z=\"" + z.ToString("F3", CultureInfo.InvariantCulture) + "\" w=\"" + w.ToString("F3", CultureInfo.InvariantCulture) + "\" />";
         }
 
         public string ToString(string format)
