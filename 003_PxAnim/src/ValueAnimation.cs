@@ -35,7 +35,8 @@ namespace PxAnim
         public void ReadFromXml(string fileName)
         {
             if (!File.Exists(fileName)) return;
-            // Clearing leaves no keys; if the file has no rows, the animation stays empty.
+            // Clearing leaves no keys; if the file has no rows, the animation stays empty and
+            // GetValueAtTime gives 0.
             keys.Clear();
 
             using (Data.ValueAnimationDataSet ds = new PxAnim.Data.ValueAnimationDataSet())

@@ -47,6 +47,7 @@ namespace PxAnim
                     pValue = value;
                     if (pParentColl != null)
                         pParentColl.KeyValueChanged(this);
+                    RaiseValueChanged();
                 }
             }
         }
@@ -70,6 +71,7 @@ namespace PxAnim
                     pTime = value;
                     if (pParentColl != null)
                         pParentColl.KeyTimeChanged(this);
+                    RaiseTimeChanged();
                 }
             }
         }

@@ -77,8 +77,9 @@ namespace PxAnim
 
         public int GetIndexByTime(float time)
         {
+            // With no keys there is no key to find.
             if (Count == 0)
-                return 0;
+                return -1;
 
             if (time < 0.0f)
                 return 0;
@@ -137,8 +138,8 @@ namespace PxAnim
                 if (i < Count - 1)
                 {
                     nextKey = this[i + 1];
-                    // Two keys at the same time give a zero duration, so the slope on 236 becomes
-                    // infinite or NaN.
+                    // Two keys at the same time give a zero duration; such a key gets a slope of 0
+                    // below, so it holds its own value.
                     key.pDuration = nextKey.pTime - key.pTime;
                     key.pTimeEnd = nextKey.pTime;
                     key.pValueEnd = nextKey.pValue;
@@ -151,7 +152,7 @@ namespace PxAnim
                 }
                 else
                 {
-                    key.pValueFactor = (key.pValueEnd - key.pValue) / key.pDuration;
+                    key.pValueFactor = key.pDuration > 0 ? (key.pValueEnd - key.pValue) / key.pDuration : 0;
                     if (nextKey != null)
                         lastKeyTime = nextKey.pTime;
                 }
@@ -166,6 +167,14 @@ namespace PxAnim
             ((ValueKey)value).pParentColl = (ValueKeyCollection)this;
             base.OnInsertComplete(index, value);
             UpadateKeys();
+        }
+
+        protected override void OnClear()
+        {
+            // Cleared keys leave the collection as removed ones do.
+            foreach (ValueKey key in List)
+                key.pParentColl = null;
+            base.OnClear();
         }
 
         protected override void OnRemoveComplete(int index, object value)

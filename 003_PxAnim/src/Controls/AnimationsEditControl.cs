@@ -211,7 +211,8 @@ namespace PxAnim.Controls
         {
             set
             {
-                valAnimations = value;
+                // A null list is kept as an empty one, so painting and selecting have a list.
+                valAnimations = value ?? new List<ValueAnimation>();
                 if (valAnimations != null)
                 {
                     foreach (ValueAnimation va in valAnimations)
@@ -224,14 +225,14 @@ namespace PxAnim.Controls
                         }
                     }
                     // Assigning a new list always resets the selection to its first entry, or to
-                    // null when the list is empty.
+                    // null when the list is empty; the selection rebuilds the menu from the list.
                     if (valAnimations.Count > 0)
                     {
-                        selValAnim = valAnimations[0];
+                        SelectedValueAnimation = valAnimations[0];
                     }
                     else
                     {
-                        selValAnim = null;
+                        SelectedValueAnimation = null;
                     }
                 }
                 Invalidate();
@@ -637,18 +638,16 @@ namespace PxAnim.Controls
             {
                 if (overKey != null)
                 {
-                    // delete key
-                    selValAnim.Keys.Remove(overKey);
+                    // delete key; the only key stays, because drawing starts from Keys[0]
+                    if (selValAnim.Keys.Count > 1)
+                        selValAnim.Keys.Remove(overKey);
                     Invalidate();
                 }
-                else
-                {
-                    // right mouse scroll
-                    mouseDownPos = Cursor.Position;
-                    // The current scroll is saved as the base for the drag offset computed in
-                    // OnMouseMove.
-                    pScrollDown = pScroll;
-                }
+                // right mouse scroll, also when the press deleted a key
+                mouseDownPos = Cursor.Position;
+                // The current scroll is saved as the base for the drag offset computed in
+                // OnMouseMove.
+                pScrollDown = pScroll;
             }
         }
 

@@ -153,7 +153,7 @@ namespace PxAnim.Controls
         private void valueNumericUpDown_Enter(object sender, EventArgs e)
         {
             // Selecting on entry lets typing replace the current value.
-            valueNumericUpDown.Select();
+            valueNumericUpDown.Select(0, valueNumericUpDown.Text.Length);
         }
 
         private GroupBox groupBox1;
