@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -59,10 +60,12 @@ namespace NORTALIA.Tests
             grid.EndEdit();
         }
 
+        static int answered;
+
         /// <summary>
         /// Answers Yes to the next question the editors ask.
         /// </summary>
-        static void AnswerYes()
+        static System.Windows.Forms.Timer AnswerYes()
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
@@ -73,12 +76,14 @@ namespace NORTALIA.Tests
                     if (f.Modal)
                     {
                         timer.Dispose();
+                        answered++;
                         f.DialogResult = DialogResult.Yes;
                         return;
                     }
                 }
             };
             timer.Start();
+            return timer;
         }
 
         static MainForm Main()
@@ -183,9 +188,13 @@ namespace NORTALIA.Tests
             main.Save();
             Assert.Equal("crane", prog.Text);
 
-            AnswerYes();
+            // The file's device is not the first: the program opens on it without asking.
+            int asked = answered;
+            System.Windows.Forms.Timer answer = AnswerYes();
             ProgramXtraForm opened = main.OpenProgram(file);
             Pump(() => opened.Visible);
+            answer.Dispose();
+            Assert.Equal(asked, answered);
             curves = Field<AnimationsEditControl>(opened, "animationsEditControl");
             Assert.Equal(2, Field<LookUpEdit>(opened, "devLookUpEdit").EditValue);
             Assert.Equal(new[] { "Hoist", "Jib", "Slew" }, curves.ValueAnimations.ConvertAll(a => a.Name));
@@ -198,6 +207,15 @@ namespace NORTALIA.Tests
         [Fact]
         public void ConnectedProgramSendsConfigAnglesRunAndStop()
         {
+            // With no devices, Connect has nothing to connect to.
+            File.Delete(DevicesFile);
+            MainForm main = Main();
+            ProgramXtraForm none = main.OpenProgram("");
+            Pump(() => none.Visible);
+            Field<SimpleButton>(none, "connSimpleButton").PerformClick();
+            Assert.Equal("Connect", Field<SimpleButton>(none, "connSimpleButton").Text);
+            none.Close();
+
             WriteDevices("Arm@127.0.0.1:Base,Elbow");
             PixelServerComponent device = new PixelServerComponent();
             device.Port = 32478;
@@ -211,9 +229,11 @@ namespace NORTALIA.Tests
                 link.SendGetConfig();
             };
             device.Start();
+            // Angles go out as "1.500" in a ',' culture too.
+            CultureInfo culture = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
             try
             {
-                MainForm main = Main();
                 ProgramXtraForm prog = main.OpenProgram("");
                 Pump(() => prog.Visible);
                 SimpleButton connect = Field<SimpleButton>(prog, "connSimpleButton");
@@ -246,14 +266,39 @@ namespace NORTALIA.Tests
                 Pump(() => got.TryTake(out cmd));
                 Assert.Equal("stop_program 1", cmd);
 
+                // Disconnect and Connect at once: the old link's end leaves the new link up.
                 connect.PerformClick();
                 Assert.Equal("Connect", connect.Text);
+                connect.PerformClick();
+                Pump(() => got.TryTake(out cmd));
+                Assert.StartsWith("config ", cmd);
+                Pump(() => got.TryTake(out cmd));
+                Assert.Equal("sang 10.000;20.000", cmd);
+                Assert.Equal("Disconnect", connect.Text);
+                connect.PerformClick();
                 Pump(() => device.Clients.Count == 0);
                 Assert.Empty(device.Clients);
+
+                // A program whose curves are in another order, one with no stepper: each curve drives its own stepper.
+                string file = Path.Combine(Dir, "reordered.prog");
+                ProgramDataSet ds = new ProgramDataSet();
+                ds.Info.AddInfoRow("Arm", 1);
+                ds.AnimsKeys.AddAnimsKeysRow(ds.Anims.AddAnimsRow("Elbow"), 0, 1);
+                ds.AnimsKeys.AddAnimsKeysRow(ds.Anims.AddAnimsRow("Base"), 0, -1);
+                ds.AnimsKeys.AddAnimsKeysRow(ds.Anims.AddAnimsRow("Wrist"), 0, 0);
+                ds.WriteXml(file, XmlWriteMode.IgnoreSchema);
+                ProgramXtraForm loaded = main.OpenProgram(file);
+                Pump(() => loaded.Visible);
+                Field<SimpleButton>(loaded, "connSimpleButton").PerformClick();
+                Pump(() => got.TryTake(out cmd));
+                Assert.StartsWith("config ", cmd);
+                Pump(() => got.TryTake(out cmd));
+                Assert.Equal("sang 10.000;90.000", cmd);
                 main.Close();
             }
             finally
             {
+                CultureInfo.DefaultThreadCurrentCulture = culture;
                 device.Stop();
             }
         }

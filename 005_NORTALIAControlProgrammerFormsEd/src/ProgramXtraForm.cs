@@ -316,6 +316,10 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
         void _server_ClientDisconnected(PixelServerClientEventArgs e)
         {
             Debug.WriteLine("Client Disc: " + e.Client.ClientIP);
+            // A client that Disconnect already released, and that a new one may have replaced,
+            // leaves the current state alone.
+            if (e.Client != rpClient)
+                return;
             connSimpleButton.Text = "Connect";
             connSimpleButton.ImageIndex = 0;
             runSimpleButton.Enabled = false;
@@ -377,7 +381,9 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
             devLookUpEdit.Properties.ValueMember = "ID";
             devLookUpEdit.Properties.DisplayMember = "Name";
             devLookUpEdit.Properties.DataSource = devicesDataSet.Devices;
-            if (devicesDataSet.Devices.Count > 0)
+            // A new document takes the first device; a file sets its own device below, with no
+            // device to change away from, so nothing is asked.
+            if (devicesDataSet.Devices.Count > 0 && fileName.Length == 0)
             {
                 devLookUpEdit.EditValue = devicesDataSet.Devices[0].ID;
             }
@@ -498,9 +504,11 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
             if (connSimpleButton.Text == "Connect")
             {
                 string ip = "";
-                // Looks up the selected device's address; with no matching device the lookup gives
-                // no row to read from.
-                DevicesDataSet.DevicesRow device = devicesDataSet.Devices.FindByID((int)devLookUpEdit.EditValue);
+                // Looks up the selected device's address; with no device selected, or none
+                // matching, there is nothing to connect to.
+                DevicesDataSet.DevicesRow device = devLookUpEdit.EditValue == null ? null : devicesDataSet.Devices.FindByID((int)devLookUpEdit.EditValue);
+                if (device == null)
+                    return;
                 ip = device.Address;
                 try
                 {
@@ -527,6 +535,7 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
                 devLookUpEdit.Enabled = true;
                 rpClient.Close();
                 rpClient.Dispose();
+                rpClient = null;
             }
         }
         /// <summary>
@@ -625,21 +634,27 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
             if (rpClient != null)
             {
                 var rows = devicesDataSet.Devices.FindByID((int)devLookUpEdit.EditValue).GetSteppersRows();
-                float[] angles = new float[animationsEditControl.ValueAnimations.Count];
-                for (int i = 0; i < angles.Length; ++i)
+                // The device takes one angle a stepper, in the order of its steppers; a stepper
+                // with no curve stays at its MinAngle, where a new curve starts.
+                float[] angles = new float[rows.Length];
+                for (int i = 0; i < rows.Length; ++i)
+                    angles[i] = rows[i].MinAngle;
+                for (int i = 0; i < animationsEditControl.ValueAnimations.Count; ++i)
                 {
                     ValueAnimation anim = animationsEditControl.ValueAnimations[i];
                     // Maps the curve value range -1..1 onto 0..1, so -1 gives 0, 0 gives 0.5 and 1
                     // gives 1 before scaling to the stepper's angle range.
                     float f = (anim.GetValueAtTime(animationsEditControl.Position) + 1) * .5f;
-                    // Pairs the i-th animation with the i-th stepper row of the device, so this
-                    // relies on both lists having the same order and a count at least as large as
-                    // the animation count.
-                    DevicesDataSet.SteppersRow stepper = rows[i];
+                    // Each curve drives the stepper in its Tag; a curve with no stepper of this
+                    // device sends nothing.
+                    DevicesDataSet.SteppersRow stepper = anim.Tag as DevicesDataSet.SteppersRow;
+                    int at = Array.IndexOf(rows, stepper);
+                    if (at < 0)
+                        continue;
                     // Linear blend between the stepper limits; with MinAngle 0, MaxAngle 180 and f
                     // 0.25 the angle sent is 45.
                     float final = stepper.MinAngle + f * (stepper.MaxAngle - stepper.MinAngle);
-                    angles[i] = final;
+                    angles[at] = final;
                 }
                 rpClient.SendStepperAngles(angles);
             }
