@@ -63,6 +63,9 @@ namespace NORTALIA.Tests
                     Assert.Equal("get config", cmd);
                 };
                 connect();
+                // Backspace at the start of the line, where the cursor waits: the server goes on.
+                proc.StandardInput.Write((char)127);
+                proc.StandardInput.Flush();
 
                 DevicesDataSet devs = new DevicesDataSet();
                 DevicesDataSet.DevicesRow dev = devs.Devices.AddDevicesRow("Arm", "127.0.0.1");
@@ -82,6 +85,8 @@ namespace NORTALIA.Tests
 
                 ProgramDataSet prog = new ProgramDataSet();
                 prog.Info.AddInfoRow("Arm", dev.ID);
+                // A curve for a stepper that the device does not have is skipped.
+                prog.AnimsKeys.AddAnimsKeysRow(prog.Anims.AddAnimsRow("Wrist"), 0, 1);
                 ProgramDataSet.AnimsRow anim = prog.Anims.AddAnimsRow("Elbow");
                 prog.AnimsKeys.AddAnimsKeysRow(anim, 0, 1);
                 client.SendCommand("program", Xml(prog));

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using Pixel.Server;
 using Pixel.Server.Clients;
 using PxAnim;
@@ -29,32 +30,39 @@ namespace NORTALIA.DeviceServer
         internal static string exePath = "";
         private static void Log(string msg)
         {
-            string str = DateTime.Now.ToString("dd.MM.yy hh:mm:ss > ") + msg;
+            // Client threads log too: one message at a time is written and drawn.
+            lock (log)
+            {
+                string str = DateTime.Now.ToString("dd.MM.yy HH:mm:ss > ") + msg;
 
-            FileStream wrFileStr = new FileStream(Program.exePath + "\\log.txt", FileMode.OpenOrCreate, FileAccess.Write, FileShare.Write);
-            BinaryWriter wrFile = new BinaryWriter(wrFileStr);
-            wrFileStr.Seek(0, SeekOrigin.End);
-            wrFile.Write((str + Environment.NewLine).ToCharArray());
-            wrFile.Close();
-            wrFileStr.Close();
-            wrFileStr.Dispose();
+                FileStream wrFileStr = new FileStream(Program.exePath + "\\log.txt", FileMode.OpenOrCreate, FileAccess.Write, FileShare.Write);
+                BinaryWriter wrFile = new BinaryWriter(wrFileStr);
+                wrFileStr.Seek(0, SeekOrigin.End);
+                wrFile.Write((str + Environment.NewLine).ToCharArray());
+                wrFile.Close();
+                wrFileStr.Close();
+                wrFileStr.Dispose();
 
-            log.Add(str);
-            UpdateConsole();
+                log.Add(str);
+                UpdateConsole();
+            }
         }
         private static void UpdateConsole()
         {
-            Console.Clear();
-            DrawWnd(0, Console.WindowHeight - 9, Console.WindowWidth, 8, "Log", log);
-            if (device == null)
+            lock (log)
             {
-                DrawWnd(0, 0, Console.WindowWidth, 2, "Steppers", stText);
+                Console.Clear();
+                DrawWnd(0, Console.WindowHeight - 9, Console.WindowWidth, 8, "Log", log);
+                if (device == null)
+                {
+                    DrawWnd(0, 0, Console.WindowWidth, 2, "Steppers", stText);
+                }
+                else
+                {
+                    DrawWnd(0, 0, Console.WindowWidth, device.Steppers.Count + 2, "Steppers", stText);
+                }
+                Console.SetCursorPosition(0, Console.WindowHeight - 1);
             }
-            else
-            {
-                DrawWnd(0, 0, Console.WindowWidth, device.Steppers.Count + 2, "Steppers", stText);
-            }
-            Console.SetCursorPosition(0, Console.WindowHeight - 1);
         }
         private static void DrawWndText(int xp, int yp, int w, int h, List<string> text)
         {
@@ -226,7 +234,8 @@ namespace NORTALIA.DeviceServer
                     ConsoleKeyInfo keyInfo = Console.ReadKey();
                     if (keyInfo.Key == ConsoleKey.Escape)
                         wrk = false;
-                    Console.SetCursorPosition(Console.CursorLeft - 1, Console.CursorTop);
+                    // A key that moved the cursor back, such as Backspace, leaves it at column 0.
+                    Console.SetCursorPosition(Math.Max(0, Console.CursorLeft - 1), Console.CursorTop);
                     Console.Write(' ');
                     Console.SetCursorPosition(Console.CursorLeft - 1, Console.CursorTop);
                 }
@@ -332,6 +341,7 @@ namespace NORTALIA.DeviceServer
         }
         private static Stepper FindStepperByName(string name)
         {
+            if (device == null) return null;
             foreach (Stepper stp in device.Steppers)
             {
                 if (stp.Name == name) return stp;
@@ -349,6 +359,8 @@ namespace NORTALIA.DeviceServer
             foreach (ProgramDataSet.AnimsRow animRow in pds.Anims)
             {
                 Stepper step = FindStepperByName(animRow.Name);
+                // A curve for a stepper that the config does not hold is skipped.
+                if (step == null) continue;
                 step.anim.Keys.Clear();
                 ProgramDataSet.AnimsKeysRow[] rows = animRow.GetAnimsKeysRows();
                 for (int i = 0; i < rows.Length; i++)
@@ -364,9 +376,8 @@ namespace NORTALIA.DeviceServer
             progRunning = true;
             Log("Run Program...");
         }
-        private static void SendState()
+        private static void SendState(PixelServerNORTALIAClient c)
         {
-            PixelServerNORTALIAClient c = (PixelServerNORTALIAClient)pxServCompo.Clients[0];
             string data = "";
             if (progRunning)
             {
@@ -387,14 +398,16 @@ namespace NORTALIA.DeviceServer
                     Log("Config Received...");
                     UpdateDevice(device, e.Data);
                     UpdateConsole();
-                    SendState();
+                    SendState(c);
                     break;
                 case "sang":
                     {
+                        // Another client's disconnect may have dropped the config.
+                        if (device == null) break;
                         string[] sp = e.Data.Split(';');
                         for (int i = 0; i < sp.Length && i < device.Steppers.Count; i++)
                         {
-                            float ang = Convert.ToSingle(sp[i]);
+                            float ang = Convert.ToSingle(sp[i], CultureInfo.InvariantCulture);
                             Stepper stp = device.Steppers[i];
                             stp.CurrentAngle = ang;
                         }
