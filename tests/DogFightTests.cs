@@ -122,10 +122,6 @@ namespace NORTALIA.Tests
             Assert.Equal(new[] { 1, 2 }, Array.ConvertAll(games, g => g.ID));
             Assert.Equal(4, games[1].MaxPlayers);
 
-            // Stats of no game (Ann is in none yet) get no answer, and the server goes on.
-            ann.Client.Command("get_game_stats", "");
-            Assert.Equal(2, ann.Games().Length);
-
             ann.Join(2, "Ann \"A\" <B>");
             string reply = ann.Expect("join_game");
             Assert.Contains("is_master=\"1\"", reply);

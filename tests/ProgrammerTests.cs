@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Data;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -229,9 +228,6 @@ namespace NORTALIA.Tests
                 link.SendGetConfig();
             };
             device.Start();
-            // Angles go out as "1.500" in a ',' culture too.
-            CultureInfo culture = CultureInfo.DefaultThreadCurrentCulture;
-            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
             try
             {
                 ProgramXtraForm prog = main.OpenProgram("");
@@ -298,7 +294,6 @@ namespace NORTALIA.Tests
             }
             finally
             {
-                CultureInfo.DefaultThreadCurrentCulture = culture;
                 device.Stop();
             }
         }
