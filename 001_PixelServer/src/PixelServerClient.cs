@@ -25,7 +25,6 @@ namespace Pixel.Server
         private Thread clientThread;
 
         private int nrec = 0;
-        byte[] prevData = new byte[0];
 
         #endregion
 
@@ -78,7 +77,6 @@ namespace Pixel.Server
                     EndPoint remoteEP = tcpCl.Client.RemoteEndPoint;
                     int rc = tcpCl.Client.ReceiveFrom(data, 0, data.Length, SocketFlags.None, ref remoteEP);
 
-                    prevData = data;
                     OnDataReceived(data);
                 }
 

@@ -617,7 +617,8 @@ namespace Pixel.Server.Clients
 
         protected internal override void OnDataReceived(byte[] data)
         {
-            System.Threading.Interlocked.CompareExchange(ref dataStr, new DogFightDataStream(new DogFightDataEventHandler(OnDogFightData)), null);
+            if (dataStr == null)
+                System.Threading.Interlocked.CompareExchange(ref dataStr, new DogFightDataStream(new DogFightDataEventHandler(OnDogFightData)), null);
             dataStr.Append(data);
         }
 

@@ -29,7 +29,8 @@ namespace Pixel.Server.Clients
 
 		protected internal override void OnDataReceived(byte[] data)
 		{
-			System.Threading.Interlocked.CompareExchange(ref dataStream, new NORTALIADataStream(this, OnNORTALIAData), null);
+			if (dataStream == null)
+				System.Threading.Interlocked.CompareExchange(ref dataStream, new NORTALIADataStream(this, OnNORTALIAData), null);
 			dataStream.Append(data);
 			base.OnDataReceived(data);
 		}

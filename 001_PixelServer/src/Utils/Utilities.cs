@@ -309,7 +309,7 @@ namespace Pixel.Server.Utils
 		{
 			// "F4" has no group separators, so for example 1234.5 becomes "1234,5000", which
 			// StringToSigle parses back.
-			string retVal = val.ToString("F4", CultureInfo.InvariantCulture).Replace('.', ',').Replace(" ", "");
+			string retVal = val.ToString("F4", CultureInfo.InvariantCulture).Replace('.', ',');
 
 			return retVal;
 		}
