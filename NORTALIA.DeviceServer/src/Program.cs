@@ -111,7 +111,6 @@ namespace NORTALIA.DeviceServer
                 Console.SetCursorPosition(xp, y);
                 for (int i = 0; i < w; i++)
                 {
-                    int x = xp + i;
                     char chr = '─';
                     if (j == 0)
                     {
@@ -158,14 +157,7 @@ namespace NORTALIA.DeviceServer
                             chr = ' ';
                         }
                     }
-                    if (chr == ' ')
-                    {
-                        Console.Write(chr);
-                    }
-                    else
-                    {
-                        Console.Write(chr);
-                    }
+                    Console.Write(chr);
                 }
             }
 
@@ -251,7 +243,7 @@ namespace NORTALIA.DeviceServer
         {
             lock (deviceLock)
             {
-                Log("Client Disconnected: " + e.Client.ClientIP.ToString());
+                Log("Client Disconnected: " + e.Client.ClientIP);
                 PixelServerNORTALIAClient pxNORTALIAClient = (PixelServerNORTALIAClient)e.Client;
                 pxNORTALIAClient.OnData -= new NORTALIADataEventHandler(OnNORTALIAData);
                 if (!progRunning)
@@ -333,7 +325,6 @@ namespace NORTALIA.DeviceServer
                 Console.ForegroundColor = ConsoleColor.White;
                 Console.Write(Pixel.Server.Utils.Misc.FitString(step.CurrentAngle.ToString("n3"), 10));
                 Console.ForegroundColor = ConsoleColor.Gray;
-                Console.Write("");
                 i++;
             }
             Console.BackgroundColor = ConsoleColor.Black;
@@ -424,7 +415,7 @@ namespace NORTALIA.DeviceServer
 
         private static void pxServCompo_ClientConnected(PixelServerClientEventArgs e)
         {
-            Log("Client Connected: " + e.Client.ClientIP.ToString());
+            Log("Client Connected: " + e.Client.ClientIP);
             PixelServerNORTALIAClient pxNORTALIAClient = (PixelServerNORTALIAClient)e.Client;
             pxNORTALIAClient.OnData += new NORTALIADataEventHandler(OnNORTALIAData);
             pxNORTALIAClient.SendGetConfig();

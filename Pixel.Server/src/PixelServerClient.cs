@@ -24,8 +24,6 @@ namespace Pixel.Server
         //Thread for client connections.
         private Thread clientThread;
 
-        private int nrec = 0;
-
         #endregion
 
         #region Client's Thread.
@@ -62,9 +60,6 @@ namespace Pixel.Server
         /// </summary>
         private void ClientThreadProc()
         {
-            NetworkStream ns = null;
-
-
             //Thread loop while the client is connected.
             bool connected = IsTcpClientConnected(tcpCl);
 
@@ -75,7 +70,7 @@ namespace Pixel.Server
                     byte[] data = new byte[tcpCl.Available];
 
                     EndPoint remoteEP = tcpCl.Client.RemoteEndPoint;
-                    int rc = tcpCl.Client.ReceiveFrom(data, 0, data.Length, SocketFlags.None, ref remoteEP);
+                    tcpCl.Client.ReceiveFrom(data, 0, data.Length, SocketFlags.None, ref remoteEP);
 
                     OnDataReceived(data);
                 }
@@ -99,7 +94,7 @@ namespace Pixel.Server
            
             try
             {
-                int bytesSent = client.EndSend(iar);
+                client.EndSend(iar);
             }
             catch (Exception)
             {

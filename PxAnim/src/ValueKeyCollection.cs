@@ -164,7 +164,7 @@ namespace PxAnim
 
         protected override void OnInsertComplete(int index, object value)
         {
-            ((ValueKey)value).pParentColl = (ValueKeyCollection)this;
+            ((ValueKey)value).pParentColl = this;
             base.OnInsertComplete(index, value);
             UpadateKeys();
         }

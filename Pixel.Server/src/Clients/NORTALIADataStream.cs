@@ -118,14 +118,7 @@ namespace Pixel.Server.Clients
 						cmdArgs = dataStrings[1];
 					}
 
-
-
-					Data_Command cmdObject;
-
-					cmdObject.Name = cmdName;
-					cmdObject.Args = cmdArgs;
-
-					dataHandler(client, new NORTALIADataEventArgs("cmd", cmdObject.Name, cmdObject.Args));
+					dataHandler(client, new NORTALIADataEventArgs("cmd", cmdName, cmdArgs));
 					break;
 
 			}
@@ -241,7 +234,7 @@ namespace Pixel.Server.Clients
 			List<Byte> fragByteList = new List<byte>();
 			fragByteList.AddRange(FragmentBegin);
 
-			fragByteList.Add(2);
+			fragByteList.Add((byte)DataFragmentType.XmlList);
 			fragByteList.AddRange(Conv.StringToByteArray(dataName));
 			fragByteList.AddRange(FragmentSplit);
 			fragByteList.AddRange(Conv.StringToByteArray(xmlStr));
@@ -262,7 +255,7 @@ namespace Pixel.Server.Clients
 
 			arrStr.AddRange(DogFightDataStream.FragmentBegin);
 
-			arrStr.Add(1);
+			arrStr.Add((byte)DataFragmentType.Command);
 			arrStr.AddRange(Conv.StringToByteArray(commandName));
 
 			arrStr.AddRange(DogFightDataStream.FragmentSplit);

@@ -144,8 +144,6 @@ namespace Pixel.Server.Clients
 
                 case "level_started" :
                     {
-                        List<Player> pls = new List<Player>();
-
                         string enemies = "<level_info>";
                         enemies += "<respind>" + player.game.CurrentRespawnPosition.ToString() + "</respind>";
                         enemies += "<enemies>";

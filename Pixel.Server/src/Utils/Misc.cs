@@ -41,16 +41,12 @@ namespace Pixel.Server.Utils
 
         public static string DataSetToXmlString(DataSet dataSet)
         {
-            string data = "";
-
             StringBuilder sb = new StringBuilder();
             StringWriter sw = new StringWriter(sb);
             dataSet.WriteXml(sw, XmlWriteMode.IgnoreSchema);
             sw.Dispose();
 
-            data = sb.ToString();
-
-            return data;
+            return sb.ToString();
         }
 
         public static bool CompareByteArrays(byte[] d1, byte[] d2)

@@ -47,9 +47,7 @@ namespace Pixel.Server.Utils
 		public static string GetMemberXml(Type t, object data, FieldInfo member, int indent)
 		{
 			string indStr = CreateInd(indent);
-			string nlStr = XmlData.nlStr;
 
-			string retStr = "";
 			string memberName = member.Name;
 
 			object val = member.GetValue(data);
@@ -66,9 +64,7 @@ namespace Pixel.Server.Utils
 
 			// Values are XML-escaped, so '<' or '&' in a string reads back as it was. Floats use
 			// ToString in the current culture.
-			retStr = indStr + "<" + memberName + ">" + System.Security.SecurityElement.Escape(valStr) + "</" + memberName + ">" + nlStr;
-
-			return retStr;
+			return indStr + "<" + memberName + ">" + System.Security.SecurityElement.Escape(valStr) + "</" + memberName + ">" + nlStr;
 		}
 
 		private static string CreateInd(int cnt)
@@ -84,7 +80,6 @@ namespace Pixel.Server.Utils
 		public static string GetObjectXml(object data, int indent)
 		{
 			string indStr = CreateInd(indent);
-			string nlStr = XmlData.nlStr;
 
 			string retStr = indStr + "<";
 
@@ -199,12 +194,11 @@ namespace Pixel.Server.Utils
 
 		public static string GetListXml(object[] objs, int indent)
 		{
-			string nl = nlStr;
 			string curInd = CreateInd(indent);
 			string retStr = "";
 			foreach (object elm in objs)
 			{
-				retStr = retStr + curInd + GetObjectXml(elm, indent + 1) + nl;
+				retStr = retStr + curInd + GetObjectXml(elm, indent + 1) + nlStr;
 			}
 			return retStr;
 		}
@@ -300,18 +294,14 @@ namespace Pixel.Server.Utils
 
 		public static float StringToSigle(string valStr)
 		{
-			var valStrCR = valStr.Replace(dec, deci);
-			var retVAl = Convert.ToSingle(valStrCR, CultureInfo.InvariantCulture);
-			return retVAl;
+			return Convert.ToSingle(valStr.Replace(dec, deci), CultureInfo.InvariantCulture);
 		}
 
 		public static string SingleToStr(float val)
 		{
 			// "F4" has no group separators, so for example 1234.5 becomes "1234,5000", which
 			// StringToSigle parses back.
-			string retVal = val.ToString("F4", CultureInfo.InvariantCulture).Replace('.', ',');
-
-			return retVal;
+			return val.ToString("F4", CultureInfo.InvariantCulture).Replace('.', ',');
 		}
 
 		/// <summary>

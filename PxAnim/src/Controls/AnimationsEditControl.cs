@@ -158,7 +158,7 @@ namespace PxAnim.Controls
                     {
                         // DrawAnim reads Keys[0] without a check, so an empty animation gets a key
                         // at time 0 before it is drawn.
-                        selValAnim.Keys.Add(new ValueKey(0, 0)); ;
+                        selValAnim.Keys.Add(new ValueKey(0, 0));
                     }
                 }
                 Invalidate();
@@ -221,7 +221,7 @@ namespace PxAnim.Controls
                         {
                             // Every animation gets at least one key here for the same reason as in
                             // SelectedValueAnimation: drawing starts from Keys[0].
-                            va.Keys.Add(new ValueKey(0, 0)); ;
+                            va.Keys.Add(new ValueKey(0, 0));
                         }
                     }
                     // Assigning a new list always resets the selection to its first entry, or to
@@ -262,11 +262,9 @@ namespace PxAnim.Controls
 
             int keySize = 4;
 
-            int index = 0;
-
             // This is pixels per value unit. With the same numbers, 200/2 gives 100, so a value of
             // 0.5 is drawn 50 px above the zero row.
-            float yUnit = drawRect.Height / (float)(pValueMax - pValueMin);
+            float yUnit = drawRect.Height / (pValueMax - pValueMin);
             ValueKey firstKey = valAnimation.Keys[0];
             // The -2 here cancels the +2 that OnMouseMove adds, so key rectangles line up with
             // mouse coordinates.
@@ -292,7 +290,6 @@ namespace PxAnim.Controls
                     keyRects.Add(keyRect);
                 }
                 start = end;
-                index++;
             }
         }
 
@@ -513,10 +510,9 @@ namespace PxAnim.Controls
                 }
                 else if (selValAnim != null)
                 {
-                    float val = pMouseValue;
                     // A new key takes the play position as its time and the mouse height as its
                     // value.
-                    selValAnim.Keys.Add(new ValueKey(val, pPosition));
+                    selValAnim.Keys.Add(new ValueKey(pMouseValue, pPosition));
                     Invalidate();
                 }
             }

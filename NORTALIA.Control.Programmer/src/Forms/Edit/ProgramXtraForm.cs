@@ -408,7 +408,7 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
                    // Tag.
                    if (rows.Length > 0)
                    {
-                       anim.Tag = (DevicesDataSet.SteppersRow)rows[0];
+                       anim.Tag = rows[0];
                    }
                    // A new animation starts with a default key, which is removed so only the keys
                    // from the file remain.
@@ -503,18 +503,16 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
             // The button caption doubles as the connection state flag.
             if (connSimpleButton.Text == "Connect")
             {
-                string ip = "";
                 // Looks up the selected device's address; with no device selected, or none
                 // matching, there is nothing to connect to.
                 DevicesDataSet.DevicesRow device = devLookUpEdit.EditValue == null ? null : devicesDataSet.Devices.FindByID((int)devLookUpEdit.EditValue);
                 if (device == null)
                     return;
-                ip = device.Address;
                 try
                 {
                     // Fixed TCP port the device listens on.
                     int port = 32478;
-                    TcpClient tcpClient = new TcpClient(ip, port);
+                    TcpClient tcpClient = new TcpClient(device.Address, port);
                     rpClient = new PixelServerNORTALIAClient(server, tcpClient);
                     rpClient.OnData += new NORTALIADataEventHandler(OnNORTALIAData);
                     devLookUpEdit.Enabled = false;
@@ -653,8 +651,7 @@ namespace NORTALIA.Control.Programmer.Forms.Edit
                         continue;
                     // Linear blend between the stepper limits; with MinAngle 0, MaxAngle 180 and f
                     // 0.25 the angle sent is 45.
-                    float final = stepper.MinAngle + f * (stepper.MaxAngle - stepper.MinAngle);
-                    angles[at] = final;
+                    angles[at] = stepper.MinAngle + f * (stepper.MaxAngle - stepper.MinAngle);
                 }
                 rpClient.SendStepperAngles(angles);
             }

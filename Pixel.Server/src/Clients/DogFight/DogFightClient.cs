@@ -132,8 +132,7 @@ namespace Pixel.Server.Clients.DogFight
 				tcpCl.Close();
 				throw;
 			}
-			DogFightClient my_pix_cl = new DogFightClient(tcpCl);
-			return my_pix_cl;
+			return new DogFightClient(tcpCl);
 		}
 
 		public bool SendingData
@@ -154,7 +153,7 @@ namespace Pixel.Server.Clients.DogFight
 
 			try
 			{
-				int count = tc.Client.EndSend(iar);
+				tc.Client.EndSend(iar);
 			}
 			catch (Exception)
 			{

@@ -70,7 +70,7 @@ namespace Pixel.Server.Clients.DogFight
 
             // Process command data
 
-            DataFragmentType fragType = (DataFragmentType)((int)fragData[0]);
+            DataFragmentType fragType = (DataFragmentType)fragData[0];
 
             switch (fragType)
             {
@@ -206,7 +206,7 @@ namespace Pixel.Server.Clients.DogFight
             List<byte> l = new List<byte>();
 
             l.AddRange(FragmentBegin);
-            l.Add((byte)2);
+            l.Add((byte)DataFragmentType.XmlList);
             l.AddRange(Conv.StringToByteArray(dataName));
             l.AddRange(FragmentSplit);
             l.AddRange(Conv.StringToByteArray(xmlStr));
@@ -220,7 +220,7 @@ namespace Pixel.Server.Clients.DogFight
             List<byte> l = new List<byte>(commandName.Length + commandArgs.Length + 6);
 
             l.AddRange(FragmentBegin);
-            l.Add((byte)1);
+            l.Add((byte)DataFragmentType.Command);
             l.AddRange(Conv.StringToByteArray(commandName));
             l.AddRange(FragmentSplit);
             l.AddRange(Conv.StringToByteArray(commandArgs));

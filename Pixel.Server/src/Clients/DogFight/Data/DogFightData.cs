@@ -112,20 +112,20 @@ namespace Pixel.Server.Clients.DogFight.Data
 		/// </summary>
 		public string GetDataXml()
 		{
-			string no = XmlData.nlStr;
+			string nl = XmlData.nlStr;
 
 			string indStr = XmlData.inStr;
 			
-			string retStr = "<?xml version=\"1.0\" encoding=\"utf-8\" standalone=\"yes\"?>" + no;
-			retStr += "<data>" + no;
-			retStr += indStr + "<games>" + no;
+			string retStr = "<?xml version=\"1.0\" encoding=\"utf-8\" standalone=\"yes\"?>" + nl;
+			retStr += "<data>" + nl;
+			retStr += indStr + "<games>" + nl;
 
 			foreach (Game gm in Games)
 			{
-				retStr += XmlData.GetObjectXml(gm, 2) + no;
+				retStr += XmlData.GetObjectXml(gm, 2) + nl;
 			}
 
-			retStr += indStr + "</games>" + no;
+			retStr += indStr + "</games>" + nl;
 			retStr+= "</data>";
 
 			return retStr;

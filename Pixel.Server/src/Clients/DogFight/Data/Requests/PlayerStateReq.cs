@@ -40,8 +40,7 @@ namespace Pixel.Server.Clients.DogFight.Data.Requests
 
         public string GetDataString()
         {
-            string x = "";
-            return x;
+            return "";
         }
 
         public string GetXml() { return GetXml(""); }
