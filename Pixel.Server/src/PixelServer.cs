@@ -4,7 +4,7 @@ using Pixel.Server.Clients.DogFight;
 
 namespace Pixel.Server
 {
-    #region Event Args Classess
+    #region Event Args Classes
 
     public class PixelServerDataEventArgs
     {

@@ -55,14 +55,14 @@ namespace PxAnim
         internal void KeyValueChanged(ValueKey vKey)
         {
             int index = IndexOf(vKey);
-            // A previous key ends at this key's value; UpadateKeys below recomputes this anyway.
+            // A previous key ends at this key's value; UpdateKeys below recomputes this anyway.
             if (index > 0)
                 this[index - 1].pValueEnd = vKey.pValue;
             if (index == Count - 1)
             {
                 vKey.pValueEnd = vKey.pValue;
             }
-            UpadateKeys();
+            UpdateKeys();
         }
 
         internal void KeyTimeChanged(ValueKey vKey)
@@ -72,7 +72,7 @@ namespace PxAnim
             Remove(vKey);
             int i = FindNextIndexByTime(vKey.pTime);
             Insert(i, vKey);
-            UpadateKeys();
+            UpdateKeys();
         }
 
         public int GetIndexByTime(float time)
@@ -122,7 +122,7 @@ namespace PxAnim
         }
 
 
-        private void UpadateKeys()
+        private void UpdateKeys()
         {
             // A lone key is the last key too: the loop below gives it no segment.
             if (Count == 0)
@@ -166,7 +166,7 @@ namespace PxAnim
         {
             ((ValueKey)value).pParentColl = this;
             base.OnInsertComplete(index, value);
-            UpadateKeys();
+            UpdateKeys();
         }
 
         protected override void OnClear()
@@ -181,7 +181,7 @@ namespace PxAnim
         {
             ((ValueKey)value).pParentColl = null;
             base.OnRemoveComplete(index, value);
-            UpadateKeys();
+            UpdateKeys();
         }
 
 

@@ -210,7 +210,7 @@ namespace Pixel.Server.Clients
                         if (dataCmd.Args.Length > 0) cg = dataSet.FindGameByID(Convert.ToInt32(dataCmd.Args));
                         if (cg == null) break;
 
-                        string data = GetGameStatxXML(cg);
+                        string data = GetGameStatsXML(cg);
                         Send(dataStr.GetCommand("game_stats", data));
                     }break;
 
@@ -236,7 +236,7 @@ namespace Pixel.Server.Clients
                             if (killer != null)
                             {
                                 killer.Kills++;
-                                killer.client.Send(dataStr.GetCommand("game_stats", GetGameStatxXML(player.game)));
+                                killer.client.Send(dataStr.GetCommand("game_stats", GetGameStatsXML(player.game)));
                             }
                         }
 
@@ -467,7 +467,7 @@ namespace Pixel.Server.Clients
             
         }
 
-        private string GetGameStatxXML(Game cg)
+        private string GetGameStatsXML(Game cg)
         {
             string jr = "";
             jr += "<game_stats id=\"" + cg.ID.ToString() + "\">";

@@ -147,7 +147,7 @@ namespace Pixel.Server.Utils
 						//basic type SINGLE
 						case "Single":
 
-							objField.SetValue(obj, Conv.StringToSigle(cnd.InnerText));
+							objField.SetValue(obj, Conv.StringToSingle(cnd.InnerText));
 							break;
 						//basic type INT
 						case "Int32":
@@ -221,12 +221,12 @@ namespace Pixel.Server.Utils
 
 		public static Vector3 XmlNodeToVector3(XmlNode xn)
 		{
-			return new Vector3(Conv.StringToSigle(xn.Attributes["x"].Value), Conv.StringToSigle(xn.Attributes["y"].Value), Conv.StringToSigle(xn.Attributes["z"].Value));
+			return new Vector3(Conv.StringToSingle(xn.Attributes["x"].Value), Conv.StringToSingle(xn.Attributes["y"].Value), Conv.StringToSingle(xn.Attributes["z"].Value));
 		}
 
-		public static Quaternion XmlNodeToQuatrnion(XmlNode xn)
+		public static Quaternion XmlNodeToQuaternion(XmlNode xn)
 		{
-			return new Quaternion(Conv.StringToSigle(xn.Attributes["x"].Value), Conv.StringToSigle(xn.Attributes["y"].Value), Conv.StringToSigle(xn.Attributes["z"].Value), Conv.StringToSigle(xn.Attributes["w"].Value));
+			return new Quaternion(Conv.StringToSingle(xn.Attributes["x"].Value), Conv.StringToSingle(xn.Attributes["y"].Value), Conv.StringToSingle(xn.Attributes["z"].Value), Conv.StringToSingle(xn.Attributes["w"].Value));
 		}
 
 
@@ -247,7 +247,7 @@ namespace Pixel.Server.Utils
 	{
 
 		/// <summary>
-		/// StringToSigle reads both ',' and '.' as the decimal separator, whatever the current
+		/// StringToSingle reads both ',' and '.' as the decimal separator, whatever the current
 		/// culture; SingleToStr writes ','.
 		/// </summary>
 		public static char dec = ',';
@@ -292,7 +292,7 @@ namespace Pixel.Server.Utils
 			return retList.ToArray();
 		}
 
-		public static float StringToSigle(string valStr)
+		public static float StringToSingle(string valStr)
 		{
 			return Convert.ToSingle(valStr.Replace(dec, deci), CultureInfo.InvariantCulture);
 		}
@@ -300,7 +300,7 @@ namespace Pixel.Server.Utils
 		public static string SingleToStr(float val)
 		{
 			// "F4" has no group separators, so for example 1234.5 becomes "1234,5000", which
-			// StringToSigle parses back.
+			// StringToSingle parses back.
 			return val.ToString("F4", CultureInfo.InvariantCulture).Replace('.', ',');
 		}
 

@@ -70,10 +70,10 @@ namespace Pixel.Server.Clients.DogFight.Data.Requests
 
             PlayerStateReq ps = new PlayerStateReq(
                 XmlData.XmlNodeToVector3(x.FirstChild.ChildNodes[0]),
-                XmlData.XmlNodeToQuatrnion(x.FirstChild.ChildNodes[1]),
+                XmlData.XmlNodeToQuaternion(x.FirstChild.ChildNodes[1]),
                 XmlData.XmlNodeToVector3(x.FirstChild.ChildNodes[2]),
                 XmlData.XmlNodeToVector3(x.FirstChild.ChildNodes[3]),
-                Conv.StringToSigle(x.FirstChild.Attributes["t"].Value)
+                Conv.StringToSingle(x.FirstChild.Attributes["t"].Value)
             );
 
             return ps;
