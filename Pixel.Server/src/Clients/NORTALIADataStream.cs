@@ -118,7 +118,14 @@ namespace Pixel.Server.Clients
 						cmdArgs = dataStrings[1];
 					}
 
-					dataHandler(client, new NORTALIADataEventArgs("cmd", cmdName, cmdArgs));
+
+
+					Data_Command cmdObject;
+
+					cmdObject.Name = cmdName;
+					cmdObject.Args = cmdArgs;
+
+					dataHandler(client, new NORTALIADataEventArgs("cmd", cmdObject.Name, cmdObject.Args));
 					break;
 
 			}
